@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+
+namespace FirstFloor.ModernUI.App.Content {
+
+    /// <summary>
+    /// ControlsModernBBCodeBlock
+    /// </summary>
+    public partial class ControlsModernBBCodeBlock : UserControl {
+
+        public ControlsModernBBCodeBlock() {
+            InitializeComponent();
+        }
+    }
+}
