@@ -104,7 +104,7 @@ namespace FirstFloor.ModernUI.App
             {
                 switch (command.id)
                 {
-                    case SLCP.SLCP_COMMAND.TG_HEART_PERSIST: // 0x4F
+                    case SLCP.SLCP_COMMAND.CMD_L8_UID_RESPONSE: // 0x4F
                         #region TG_HEART
                         // Needs at least 12 bytes. Bytes 0-6 and 7-11 become hex joined by a dash:
                         // 14 hex digits, "-", then 10 hex digits.
@@ -122,7 +122,7 @@ namespace FirstFloor.ModernUI.App
                         break;
                         #endregion
 
-                    case SLCP.SLCP_COMMAND.TG_VERSION_RESPONSE: // 0x61
+                    case SLCP.SLCP_COMMAND.CMD_L8_VERSIONS_RESPONSE: // 0x61
 
                         #region TG_VERSION_RESPONSE
                         
@@ -157,7 +157,7 @@ namespace FirstFloor.ModernUI.App
                         break;
                         #endregion
 
-                    case SLCP.SLCP_COMMAND.TG_BATTERY_RESPONSE: // 0x47
+                    case SLCP.SLCP_COMMAND.CMD_L8_VOLTAGE_RESPONSE: // 0x47
 
                         #region TG_BATTERY_RESPONSE    
                         // Big-endian 16-bit voltage from bytes 0-1, e.g. 0x0F, 0xA0 -> 4000. The
@@ -178,7 +178,7 @@ namespace FirstFloor.ModernUI.App
                         break;
                         #endregion
 
-                    case SLCP.SLCP_COMMAND.TG_CHARGE_PERSIST: // 0x76
+                    case SLCP.SLCP_COMMAND.CMD_L8_BATCHG_RESPONSE: // 0x76
                         #region TG_BATTERY_CHARGE
                         // The unbox needs info boxed as a short; any other type throws
                         // InvalidCastException into the outer catch. Codes 6, 7 and 15 clear the
@@ -213,7 +213,7 @@ namespace FirstFloor.ModernUI.App
                         break;
                         #endregion
 
-                    case SLCP.SLCP_COMMAND.TG_SENSORS_ACCEL: // 0x4D
+                    case SLCP.SLCP_COMMAND.CMD_L8_ACC_RESPONSE: // 0x4D
                         #region TG_SENSORS_ACCEL                        
                         // The cast sits outside the inner try, so a payload of the wrong type
                         // reaches the outer catch.
@@ -230,7 +230,7 @@ namespace FirstFloor.ModernUI.App
                         break;
                         #endregion
 
-                    case SLCP.SLCP_COMMAND.TG_SENSORS_LIGHT: // 0x51
+                    case SLCP.SLCP_COMMAND.CMD_L8_AMBIENT_RESPONSE: // 0x51
 
                         #region TG_SENSORS_LIGHT
 
@@ -247,7 +247,7 @@ namespace FirstFloor.ModernUI.App
                         break;
                         #endregion
 
-                    case SLCP.SLCP_COMMAND.TG_SENSORS_PROXIMITY: // 0x53
+                    case SLCP.SLCP_COMMAND.CMD_L8_PROX_RESPONSE: // 0x53
                         #region TG_SENSORS_PROXIMITY
                         light_info = (Light_Info)command.info;
 
@@ -265,7 +265,7 @@ namespace FirstFloor.ModernUI.App
                         break;
                         #endregion
 
-                    case SLCP.SLCP_COMMAND.TG_SENSORS_NOISE: // 0x65
+                    case SLCP.SLCP_COMMAND.CMD_L8_MIC_RESPONSE: // 0x65
                         #region TG_SENSORS_NOISE
 
                         // Same unboxing rule as the charge status: info must be a boxed short.
@@ -281,7 +281,7 @@ namespace FirstFloor.ModernUI.App
                         break;
                         #endregion
                         
-                    case SLCP.SLCP_COMMAND.TG_SENSORS_TEMP: // 0x49
+                    case SLCP.SLCP_COMMAND.CMD_L8_TEMP_RESPONSE: // 0x49
                         #region TG_SENSORS_TEMP TEMP
 
                         // The value arrives in tenths and Temperature treats the result as ºC,
@@ -299,7 +299,7 @@ namespace FirstFloor.ModernUI.App
                         break;
                         #endregion
                         
-                    case SLCP.SLCP_COMMAND.TG_TRACE_PERSIST: // 0x84
+                    case SLCP.SLCP_COMMAND.CMD_L8_TRACE_MSG: // 0x84
                         #region TG_TRACE_PERSIST TRACES
 
                         // Stored whichever page is current. Text is left empty and the time is
@@ -315,7 +315,7 @@ namespace FirstFloor.ModernUI.App
                         break;
                         #endregion
 
-                    case SLCP.SLCP_COMMAND.TG_NOTIFY_SETTINGS_GLOBAL: // 0xA7
+                    case SLCP.SLCP_COMMAND.CMD_L8_NOTIFAPPS_SILENCE_RESPONSE: // 0xA7
                         #region TG_NOTIFY_SETTINGS_GLOBAL
                         // The flag is inverted: info true sets notifs_enable to false.
                         try
@@ -329,7 +329,7 @@ namespace FirstFloor.ModernUI.App
                         #endregion
                         break;
 
-                    case SLCP.SLCP_COMMAND.TG_NOTIFY_COUNT_APPS: // 0x96
+                    case SLCP.SLCP_COMMAND.CMD_L8_NOTIFAPPS_NUM_RESPONSE: // 0x96
                         #region RGB_Notifications_Devices
                         // Only byte 0 is read, so the count is 0-255.
                         try
@@ -345,7 +345,7 @@ namespace FirstFloor.ModernUI.App
                         #endregion
                         break;
 
-                    case SLCP.SLCP_COMMAND.TG_NOTIFY_SETTINGS_APP: // 0x94
+                    case SLCP.SLCP_COMMAND.CMD_L8_NOTIFAPP_RESPONSE: // 0x94
                         #region TG_NOTIFY_SETTINGS_APP
                         // Layout: byte 0 is the bundle length lon, bytes 1..lon are UTF-8 text,
                         // then 128 bytes of LED data, then the enable flag at 1 + lon + 131. The
@@ -405,7 +405,7 @@ namespace FirstFloor.ModernUI.App
                         #endregion
                         break;
 
-                    case SLCP.SLCP_COMMAND.TG_SENSORS_TH: // 0xA3
+                    case SLCP.SLCP_COMMAND.CMD_L8_SENSORS_THRESHOLDS_RESPONSE: // 0xA3
                         #region TG_SENSORS_TH
 
                         // Applied only while the settings sensor page is current.
@@ -422,7 +422,7 @@ namespace FirstFloor.ModernUI.App
                         break;
 
                     // Acknowledgements are accepted and ignored.
-                    case SLCP.SLCP_COMMAND.TG_NOTIFY_ACK: // 0x95
+                    case SLCP.SLCP_COMMAND.CMD_L8_NOTIFAPPS_NUM_QUERY: // 0x95
                         #region TG_NOTIFY_ACK
                         
                         #endregion

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using FirstFloor.ModernUI.Presentation;
 
 namespace FirstFloor.ModernUI.App
 {

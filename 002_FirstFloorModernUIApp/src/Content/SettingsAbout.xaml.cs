@@ -1,5 +1,4 @@
 using ColorWheel.Core;
-using FirstFloor.ModernUI.App.Resources;
 using FirstFloor.ModernUI.Presentation;
 using FirstFloor.ModernUI.Windows;
 using FirstFloor.ModernUI.Windows.Navigation;
@@ -10,7 +9,6 @@ using System.Net.Http.Headers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using System.Windows.Navigation;
 namespace FirstFloor.ModernUI.App.Content
 {
     public partial class SettingsAbout : UserControl, IContent

@@ -6,12 +6,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using L8_ControlCenter_Lite;
-using L8_ControlCenter_Lite.Pages;
 using System.Collections;
 using Microsoft.Win32;
 using ColorWheel.Core;
-using L8CPDataLib;
 
 namespace FirstFloor.ModernUI.App.Content
 {

@@ -21,6 +21,6 @@ namespace FirstFloor.ModernUI.Presentation
         }
 
         public string DisplayName { get; set; }
-        public ObservableCollection<Link> Links { get; private set; }
+        public ObservableCollection<Link> Links { get; }
     }
 }

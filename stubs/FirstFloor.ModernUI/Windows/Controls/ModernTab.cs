@@ -62,7 +62,7 @@ namespace FirstFloor.ModernUI.Windows.Controls
             };
         }
 
-        public ObservableCollection<Link> Links { get; private set; }
+        public ObservableCollection<Link> Links { get; }
 
         private void List_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {

@@ -24,7 +24,7 @@ namespace FirstFloor.ModernUI.Windows.Controls
             Content = menu;
         }
 
-        public ObservableCollection<LinkGroup> MenuLinkGroups { get; private set; }
+        public ObservableCollection<LinkGroup> MenuLinkGroups { get; }
 
         public Uri ContentSource { get; set; }
 
