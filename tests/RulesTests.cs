@@ -59,7 +59,8 @@ namespace LANSAVAN.SLCP.Tests
                 link.Protocol.Start();
                 link.Protocol.Start();
                 Thread.Sleep(300);
-                Assert.Single(link.ReaderThreads);
+                lock (link.ReaderThreads)
+                    Assert.Single(link.ReaderThreads);
 
                 link.Protocol.Stop();
                 link.Protocol.SendPing();
