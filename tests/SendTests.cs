@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace LANSAVAN.SLCP.Tests
@@ -17,6 +19,33 @@ namespace LANSAVAN.SLCP.Tests
                 Assert.Equal(new byte[] { 0xAA, 0x55, 0x01, 0x46, 0xD5 }, link.NextWritten());
                 Assert.Equal(new byte[] { 0x01 }, link.NextSent());
                 Assert.Equal(new byte[] { 0x46 }, link.NextSent());
+            }
+        }
+
+        [Fact]
+        public void CommandsQueuedFromManyThreadsWhileSendingAreEachWrittenOnce()
+        {
+            using (var link = new SerialLink())
+            {
+                link.Protocol.Start();
+                Parallel.For(0, 40000, i => link.Protocol.SetStoredLighty(i % 256));
+
+                var sent = Enumerable.Range(0, 40000).Select(i => link.NextSent()[1]).OrderBy(idx => idx);
+                Assert.Equal(Enumerable.Range(0, 40000).Select(i => (byte)(i % 256)).OrderBy(idx => idx), sent);
+            }
+        }
+
+        [Fact]
+        public void AWriteThatFailsLosesOnlyItsOwnCommand()
+        {
+            using (var link = new SerialLink())
+            {
+                link.FailingWrites = 1;
+                link.Protocol.SendPing();
+                link.Protocol.QueryL8Voltage();
+                link.Protocol.Start();
+
+                Assert.Equal(new byte[] { 0xAA, 0x55, 0x01, 0x46, 0xD5 }, link.NextWritten());
             }
         }
 

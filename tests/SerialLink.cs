@@ -23,6 +23,10 @@ namespace LANSAVAN.SLCP.Tests
         public readonly BlockingCollection<byte[]> RawReceived = new BlockingCollection<byte[]>();
         public readonly HashSet<int> ReaderThreads = new HashSet<int>();
         public readonly SLCP Protocol;
+        /// <summary>
+        /// How many of the next writes throw, as a serial port's Write does when the port drops.
+        /// </summary>
+        public int FailingWrites;
 
         public SerialLink()
         {
@@ -31,6 +35,11 @@ namespace LANSAVAN.SLCP.Tests
 
         private void Write(byte[] buffer, int offset, int count)
         {
+            if (FailingWrites > 0)
+            {
+                FailingWrites--;
+                throw new System.IO.IOException("The port is closed.");
+            }
             written.Add(buffer.Skip(offset).Take(count).ToArray());
         }
 

@@ -193,14 +193,13 @@ namespace LANSAVAN.SLCP
         };
 
         /// <summary>
-        /// The tables are indexed directly by the trace code. Each has 255 entries, so indexes 0 to
-        /// 254 are valid. Codes with no text read as null, and GLOBAL_ERROR (255) is outside the
-        /// error table.
+        /// The tables are indexed directly by the trace code. Each has 256 entries, one for every
+        /// byte value, GLOBAL_ERROR (255) included. Codes with no text read as null.
         /// </summary>
         private void InitTraceTexts()
         {
             /*mapping Error codes*/
-            L8_TRACE_ERROR_TEXTS = new string[255];
+            L8_TRACE_ERROR_TEXTS = new string[256];
             L8_TRACE_ERROR_TEXTS[(int)L8_TRACE_ERROR.FLASH_WRITE_ERROR] = "Error writing flash";
             L8_TRACE_ERROR_TEXTS[(int)L8_TRACE_ERROR.FLASH_READ_ERROR] = "Error reading flash";
 
@@ -216,7 +215,7 @@ namespace LANSAVAN.SLCP
 
 
             /*Mapping traces*/
-            L8_TRACE_INFO_TEXTS = new string[255];
+            L8_TRACE_INFO_TEXTS = new string[256];
 
             L8_TRACE_INFO_TEXTS[(int)L8_TRACE_INFO.BT_INIT_OK] = "Bluetooth hardware init success";
             L8_TRACE_INFO_TEXTS[(int)L8_TRACE_INFO.ACC_SENSOR_INIT_OK] = "Accelerometer sensor init success";
@@ -246,8 +245,8 @@ namespace LANSAVAN.SLCP
             m_OnRawSend = sending;
             m_OnRawReceive = receiving;
 
-            // The queue is not synchronized, yet callers enqueue while the worker thread dequeues.
-            CommandsQueue = new Queue();
+            // Callers enqueue while the worker thread dequeues, so the queue is synchronized.
+            CommandsQueue = Queue.Synchronized(new Queue());
             m_bRunning = false;
 
             InitTraceTexts();
@@ -312,6 +311,11 @@ namespace LANSAVAN.SLCP
                         // Polls the empty queue every 100 ms. This bounds the send latency for
                         // newly queued commands.
                         Thread.Sleep(100);
+                    }
+                    catch (Exception)
+                    {
+                        // A write that fails, as on a port that dropped, or a payload too long to
+                        // frame loses only this command. The loop goes on with the next one.
                     }
                 }
             }
@@ -606,7 +610,10 @@ namespace LANSAVAN.SLCP
                 }
                 catch (Exception)
                 {
-            }
+                    // A read that keeps failing, as on a closed port, is retried every 100 ms
+                    // rather than in a tight loop.
+                    Thread.Sleep(100);
+                }
             }
 
         }
@@ -652,7 +659,10 @@ namespace LANSAVAN.SLCP
             crc = crc8.Checksum(data);
             pSend[0] = HEADER_MSB;
             pSend[1] = HEADER_LSB;
-            // The length byte wraps above 255. A 300-byte payload would be sent as 44.
+            // The length is one byte, so a longer payload is refused rather than sent with a
+            // wrapped length.
+            if (size > MAX_SLCP_PAYLOAD)
+                throw new ArgumentException("The payload does not fit in one frame", "data");
             pSend[2] = (byte)size;
             for (int i = 0; i < size; ++i)
                 pSend[3 + i] = data[i];
@@ -811,8 +821,8 @@ namespace LANSAVAN.SLCP
         /// <param name="color">Color of the letters</param>
         public void SetText(string text, bool loop, int speed, RGBLed color)
         {
-            // Each char is truncated to its low byte. Text longer than 249 chars overflows the
-            // length byte once framed.
+            // Each char is truncated to its low byte. Text longer than 249 chars does not fit in
+            // one frame and is not sent.
             byte[] cmd = new byte[6 + text.Length];
             cmd[0] = (byte)SLCP_COMMAND.CMD_L8_SET_TEXT;
             cmd[1] = 0; // default to no loop
