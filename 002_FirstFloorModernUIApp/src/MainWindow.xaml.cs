@@ -440,8 +440,8 @@ namespace FirstFloor.ModernUI.App
         /// <summary>
         /// Only "BT" selects the Bluetooth port setting; any other string uses the USB port.
         /// Returns false if setting the name or opening the port fails, including on a port already
-        /// open, or if Start throws. If only the queries fail, it shows a message and still returns
-        /// true.
+        /// open, or if Start throws, which closes the port again. If only the queries fail, it
+        /// shows a message and still returns true.
         /// </summary>
         public bool Start_SLCP(String connection)
         {
@@ -475,6 +475,7 @@ namespace FirstFloor.ModernUI.App
             catch (Exception ex)
             {
                 System.Windows.MessageBox.Show("Error (001): " + ex.Message);
+                m_serialPort.Close();
                 return false;
             }
 

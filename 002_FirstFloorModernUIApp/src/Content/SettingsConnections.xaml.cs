@@ -166,6 +166,7 @@ namespace FirstFloor.ModernUI.App.Content
             startInfo.Arguments = "/name Microsoft.DevicesAndPrinters";
             process.StartInfo = startInfo;
             process.Start();
+            process.Dispose();
         }
 
         private void Ports_Refresh(object sender, RoutedEventArgs e)

@@ -163,6 +163,12 @@ namespace FirstFloor.ModernUI.App.Content
 
         private void Button_Prox_Save_Click(object sender, RoutedEventArgs e)
         {
+            // Both fixed texts must hold integers, so Set Min and Set Max have to be pressed
+            // before Save. Until then Save leaves the page in edit mode.
+            int prox_min, prox_max;
+            if (!int.TryParse(text_prox_fixed_min.Text, out prox_min) || !int.TryParse(text_prox_fixed_max.Text, out prox_max))
+                return;
+
             button_prox_edit.Visibility = Visibility.Visible;
             button_prox_cancel.Visibility = Visibility.Hidden;
             button_prox_save.Visibility = Visibility.Hidden;
@@ -185,11 +191,6 @@ namespace FirstFloor.ModernUI.App.Content
             try { m_calibration_thread.Abort(); } catch (Exception) { }
 
             // Update Values in L8 CC
-            int prox_min = int.Parse(text_prox_fixed_min.Text);
-            // Both fixed texts must hold integers, so Set Min and Set Max have to be pressed
-            // before Save. An empty or non-numeric text makes int.Parse throw here, after the UI
-            // has already been reset.
-            int prox_max = int.Parse(text_prox_fixed_max.Text);
             m_parent.m_rlp.SetSensorTh(2, prox_min, prox_max);
         }
 

@@ -57,13 +57,14 @@ namespace FirstFloor.ModernUI.App.Pages
         }
 
         /// <summary>
-        /// Unlike the apps page, this registers the page as current only on the first call. Later
-        /// loads leave current_page unchanged.
+        /// Like the apps page, later loads re-register the page and its view model as current.
         /// </summary>
         private bool setParent()
         {
             if (m_parent != null)
             {
+                m_parent.current_page = this;
+                m_parent.current_viewmodel = (FirstFloor.ModernUI.Presentation.NotifyPropertyChanged)this.DataContext;
                 return true;
             }
 

@@ -189,9 +189,9 @@ namespace FirstFloor.ModernUI.App.Pages {
             if (m_parent.m_serialPort.IsOpen) {
                 try {
                     m_parent.Stop_SLCP();
-                    UI_Disconnect();
                 } catch (Exception) {
                 }
+                UI_Disconnect();
                 return;
             }
             UI_Disconnect();
@@ -210,11 +210,11 @@ namespace FirstFloor.ModernUI.App.Pages {
                     UI_Connect();
                     return;
                 }
-                UI_Disconnect();
-                label_connection_status.Foreground = Brushes.Red;
-                ViewModel.connection_status = "Can't connect to L8 (" + m_parent.m_serialPort.PortName + ")";
             } catch (Exception) {
             }
+            UI_Disconnect();
+            label_connection_status.Foreground = Brushes.Red;
+            ViewModel.connection_status = "Can't connect to L8 (" + m_parent.m_serialPort.PortName + ")";
         }
 
         private void UI_Disconnect() {

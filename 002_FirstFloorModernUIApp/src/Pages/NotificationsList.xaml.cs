@@ -354,6 +354,12 @@ namespace FirstFloor.ModernUI.App.Pages
             notif_icons = new Rectangle[m_num_apps][][];
 
             m_notif_apps = new Notifications_List_ViewModel.notifiable_app[m_num_apps];
+            // With no apps there is nothing to ask for: the empty list is built at once.
+            if (m_num_apps == 0)
+            {
+                grid_notis.Dispatcher.Invoke(new UpdateNotifiableAppsCallback(UpdateNotifiableApps));
+                return;
+            }
             m_parent.m_rlp.GetNotifApp(m_current_app_idx, true);
         }
 
@@ -395,8 +401,8 @@ namespace FirstFloor.ModernUI.App.Pages
             button_cancel.Visibility = System.Windows.Visibility.Visible;
             button_save.Visibility = System.Windows.Visibility.Visible;
             // The buttons switch even before any list has loaded; only the text boxes need the
-            // arrays.
-            if (notif_textBoxes == null)
+            // arrays, whose rows exist once the download is over.
+            if (notif_textBoxes == null || m_b_getting_notifications)
             {
                 return;
             }
@@ -412,7 +418,7 @@ namespace FirstFloor.ModernUI.App.Pages
             button_edit.Visibility = System.Windows.Visibility.Visible;
             button_cancel.Visibility = System.Windows.Visibility.Hidden;
             button_save.Visibility = System.Windows.Visibility.Hidden;
-            if (notif_textBoxes == null)
+            if (notif_textBoxes == null || m_b_getting_notifications)
             {
                 return;
             }
@@ -429,7 +435,7 @@ namespace FirstFloor.ModernUI.App.Pages
             button_edit.Visibility = System.Windows.Visibility.Visible;
             button_cancel.Visibility = System.Windows.Visibility.Hidden;
             button_save.Visibility = System.Windows.Visibility.Hidden;
-            if (notif_textBoxes == null)
+            if (notif_textBoxes == null || m_b_getting_notifications)
             {
                 return;
             }

@@ -68,7 +68,7 @@ namespace FirstFloor.ModernUI.App.Pages
             {
                 _current_notif_app = value;
 
-                OnPropertyChanged("currnet_notif_app"); // pass either the property name, or member name
+                OnPropertyChanged("current_notif_app"); // pass either the property name, or member name
 
                 // Runs on every assignment, even if the value is unchanged.
                 m_parent.GetNotificationCallback(_current_notif_app);

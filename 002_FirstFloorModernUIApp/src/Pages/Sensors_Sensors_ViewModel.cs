@@ -275,9 +275,9 @@ namespace FirstFloor.ModernUI.App.Pages
                 // Otherwise each axis shows a single space, so old values disappear.
                 if (m_parent.m_l8_sensors_thread.IsAlive)
                 {
-                    // Raw axes are 6-bit two's-complement counts. Values above 32 wrap by
-                    // subtracting 64, e.g. 63 -> -1 and 40 -> -24. 32 counts equal 1.5 g: 16 ->
-                    // 0.75 g, -24 -> -1.13 g, -1 -> -0.05 g.
+                    // Raw axes are 6-bit two's-complement counts. Values from 32 up wrap by
+                    // subtracting 64, e.g. 63 -> -1, 40 -> -24 and 32 -> -32. 32 counts equal 1.5 g:
+                    // 16 -> 0.75 g, -24 -> -1.13 g, -1 -> -0.05 g.
                     double AccX = _acc_info.x;
                     double AccY = _acc_info.y;
                     double AccZ = _acc_info.z;
@@ -285,13 +285,13 @@ namespace FirstFloor.ModernUI.App.Pages
                     // Range: -1,5g a 1,5g
                     // (63) 64 -> -1,5g 
 
-                    if (AccX > 32.0)
+                    if (AccX >= 32.0)
                         AccX = AccX - 64.0;
 
-                    if (AccY > 32.0)
+                    if (AccY >= 32.0)
                         AccY = AccY - 64.0;
 
-                    if (AccZ > 32.0)
+                    if (AccZ >= 32.0)
                         AccZ = AccZ - 64.0;
 
                     AccX = AccX * 1.5 / 32.0;
