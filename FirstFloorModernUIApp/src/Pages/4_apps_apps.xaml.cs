@@ -99,7 +99,7 @@ namespace FirstFloor.ModernUI.App.Pages
 
         }
 
-        private void button_lamp_proxy_Click(object sender, RoutedEventArgs e)
+        private void button_lamp_prox_Click(object sender, RoutedEventArgs e)
         {
             m_parent.m_rlp.AppStop();
             Thread.Sleep(stop_delay_ms);

@@ -7,10 +7,10 @@ using FirstFloor.ModernUI.Windows.Navigation;
 
 namespace FirstFloor.ModernUI.App.Pages
 {
-	public partial class NitificationsNotifications : UserControl
+	public partial class NotificationsNotifications : UserControl
 	{
 		MainWindow m_parent;
-		public NitificationsNotifications()
+		public NotificationsNotifications()
 		{
 			InitializeComponent();
 
