@@ -290,7 +290,7 @@ namespace FirstFloor.ModernUI.App
 
                         try
                         {
-                            (current_viewmodel as Sensors_Sensors_ViewModel).Temperature = (double)(temp / 10.0);
+                            (current_viewmodel as Sensors_Sensors_ViewModel).Temperature = temp / 10.0;
                         }
                         catch
                         {

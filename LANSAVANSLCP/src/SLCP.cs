@@ -667,7 +667,7 @@ namespace LANSAVAN.SLCP
             for (int i = 0; i < size; ++i)
                 pSend[3 + i] = data[i];
 
-            pSend[3 + size] = crc;;
+            pSend[3 + size] = crc;
             if (m_Write != null)
                 m_Write(pSend, 0, size + 2 + 1 + 1);
         }

@@ -35,7 +35,7 @@ namespace FirstFloor.ModernUI.App.Pages
 			if (m_parent != null)
 				{ return true; }
 
-			m_parent = (MainWindow)Window.GetWindow(this as DependencyObject);
+			m_parent = (MainWindow)Window.GetWindow(this);
 
 			if (m_parent == null)
 				{ return false; }

@@ -75,8 +75,6 @@ namespace FirstFloor.ModernUI.App.Pages
 
             this.DataContext = new Notifications_List_ViewModel(this);
             ((Notifications_List_ViewModel)this.DataContext).PropertyChanged += this.OnPropertyChanged_callback;
-            Assembly asm = this.GetType().Assembly;
-            var imageStreams = asm.GetManifestResourceNames().Where((name) => name.StartsWith("L8_ControlCenter_Lite.Assets.appbar."));
         }
 
         // ----- Parent Interaction ------
