@@ -650,6 +650,11 @@ namespace LANSAVAN.SLCP
         /// <param name="size">Size of the sequence</param>
         void Send(byte[] data, int size)
         {
+            // The length is one byte, so a longer payload is refused rather than sent with a
+            // wrapped length.
+            if (size > MAX_SLCP_PAYLOAD)
+                throw new ArgumentException("The payload does not fit in one frame", "data");
+
             // The frame is the header (2), the length (1), the payload and the CRC (1). For
             // example, a 6-byte payload gives a 10-byte frame.
             byte[] pSend = new byte[size + 2 + 1 + 1];
@@ -659,10 +664,6 @@ namespace LANSAVAN.SLCP
             crc = crc8.Checksum(data);
             pSend[0] = HEADER_MSB;
             pSend[1] = HEADER_LSB;
-            // The length is one byte, so a longer payload is refused rather than sent with a
-            // wrapped length.
-            if (size > MAX_SLCP_PAYLOAD)
-                throw new ArgumentException("The payload does not fit in one frame", "data");
             pSend[2] = (byte)size;
             for (int i = 0; i < size; ++i)
                 pSend[3 + i] = data[i];

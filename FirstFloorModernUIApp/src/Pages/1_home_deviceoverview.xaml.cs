@@ -191,8 +191,6 @@ namespace FirstFloor.ModernUI.App.Pages {
                     m_parent.Stop_SLCP();
                 } catch (Exception) {
                 }
-                UI_Disconnect();
-                return;
             }
             UI_Disconnect();
         }
